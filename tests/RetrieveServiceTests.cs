@@ -64,10 +64,15 @@ namespace PelreNex.Tests
 		}
 
 		[Fact]
-		public void GetDatesAndGetContent() {
+		public void GetDatesAnswersTheAdapterDates() {
 			Call("Authenticate", Strings("args", "user"));
 			string dates = Call("GetDates", new XElement(_ns + "startDate", "2026-01-01"), new XElement(_ns + "endDate", "2026-12-31"), new XElement(_ns + "diff", "false"));
 			Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), dates);
+		}
+
+		[Fact]
+		public void GetContentAnswersTheAdapterContent() {
+			Call("Authenticate", Strings("args", "user"));
 			Assert.Equal("", Call("GetContent", new XElement(_ns + "date", "2026-01-02")));
 		}
 
