@@ -9,7 +9,8 @@ namespace PelreNex.Tests
 {
 	public class SqlServerTests : IDisposable
 	{
-		readonly SqlServer _db = new SqlServer("127.0.0.1," + (Environment.GetEnvironmentVariable("SQLPORT") ?? "14330"), "test", "sa", "x");
+		static readonly string _host = "127.0.0.1," + (Environment.GetEnvironmentVariable("SQLPORT") ?? "14330");
+		readonly SqlServer _db = new SqlServer(_host, "test", "sa", "x");
 
 		public SqlServerTests() {
 			_db.ExecuteSql("DROP TABLE IF EXISTS item");
@@ -71,6 +72,14 @@ namespace PelreNex.Tests
 			Assert.Contains("item", _db.GetTables());
 			Assert.True(_db.ExistTable("item"));
 			Assert.False(_db.ExistTable("none"));
+		}
+
+		[Fact]
+		public void NoCredentialsUseWindowsAuthenticationNotSa() {
+			using (SqlServer db = new SqlServer(_host, "test")) {
+				SqlException e = Assert.Throws<SqlException>(() => db.GetTables());
+				Assert.Contains("Kerberos", e.Message);
+			}
 		}
 
 		[Fact]

@@ -61,6 +61,9 @@ namespace PelreNex.Database
 		public DataTable GetDataTable(DbCommand dbCmd) {
 			dbCmd.Connection = _conn;
 
+			if (_da != null) {
+				_da.Dispose();
+			}
 			_da = CreateDataAdapter();
 			_da.SelectCommand = dbCmd;
 			_da.SelectCommand.Transaction = _tran;

@@ -10,7 +10,7 @@ namespace PelreNex.Database
 	public sealed class SqlServer : DbBase
 	{
 		const string _localHost = @"(local)\SQLEXPRESS";
-		const string _defaultUserId = "sa";
+		const string _defaultUserId = null;
 		const string _defaultPassword = null;
 
 		string _host;
@@ -67,6 +67,7 @@ namespace PelreNex.Database
 			if (_password != null) {
 				b.Password = _password;
 			}
+			b.IntegratedSecurity = _userId == null;
 			b.Pooling = _pooling;
 			return b.ConnectionString;
 		}
