@@ -23,23 +23,19 @@ namespace PelreNex.Database
 		protected abstract string GetConnectionString();
 
 		public DbCommand CreateCommand() {
-			DbProviderFactory f = GetFactory();
-			return f.CreateCommand();
+			return GetFactory().CreateCommand();
 		}
 
 		protected DbConnection CreateConnection() {
-			DbProviderFactory f = GetFactory();
-			return f.CreateConnection();
+			return GetFactory().CreateConnection();
 		}
 
 		DbDataAdapter CreateDataAdapter() {
-			DbProviderFactory f = GetFactory();
-			return f.CreateDataAdapter();
+			return GetFactory().CreateDataAdapter();
 		}
 
 		DbCommandBuilder CreateCommandBuilder() {
-			DbProviderFactory f = GetFactory();
-			return f.CreateCommandBuilder();
+			return GetFactory().CreateCommandBuilder();
 		}
 
 		public abstract string[] GetTables();
@@ -177,8 +173,7 @@ namespace PelreNex.Database
 
 		public bool ExistTable(string tableName) {
 			string[] tables = GetTables();
-			bool find = Array.Exists<string>(tables, param => param == tableName);
-			return find;
+			return Array.Exists(tables, param => param == tableName);
 		}
 
 		~DbBase() {
