@@ -63,8 +63,7 @@ namespace PelreNex.Service
 			DateTime sDate = DateTime.ParseExact(startDate, "yyyy-MM-dd", null);
 			DateTime eDate = DateTime.ParseExact(endDate, "yyyy-MM-dd", null);
 			DateTime[] dates = att.GetDates(sDate, eDate, diff);
-			string[] ret = Array.ConvertAll<DateTime, string>(dates, param => param.ToString("yyyy-MM-dd"));
-			return ret;
+			return Array.ConvertAll(dates, param => param.ToString("yyyy-MM-dd"));
 		}
 
 		[WebMethod(EnableSession = true)]
@@ -140,13 +139,11 @@ namespace PelreNex.Service
 				i++;
 			}
 
-			bool allTrue = Array.TrueForAll<bool>(flags, param => param);
-			if (allTrue) {
+			if (Array.TrueForAll(flags, param => param)) {
 				return "Success";
 			}
 
-			allTrue = Array.TrueForAll<bool>(flags, param => !param);
-			if (allTrue) {
+			if (Array.TrueForAll(flags, param => !param)) {
 				return "Failure";
 			}
 
