@@ -78,7 +78,7 @@ namespace PelreNex.Service
 		public string GetFiles(string date) {
 			CheckAuth();
 			IAttachment att = GetAttachment();
-			bool s, f;
+			bool success, specified;
 			bool isCreate = true;
 			bool lastMessage = true;
 
@@ -90,20 +90,20 @@ namespace PelreNex.Service
 			string facilityId = (string)Session["FacilityId"];
 			string encryptedId = (string)Session["EncryptedId"];
 
-			wsv.authenticate(new string[] { facilityId, encryptedId }, out s, out f);
-			if (f && !s) {
+			wsv.authenticate(new string[] { facilityId, encryptedId }, out success, out specified);
+			if (specified && !success) {
 				throw new SoapException("AttachmentServiceの認証に失敗しました。", SoapException.ClientFaultCode);
 			}
 			string svcId = (string)Session["ServiceId"];
-			wsv.setServiceId(svcId, out s, out f);
+			wsv.setServiceId(svcId, out success, out specified);
 			string patientId = (string)Session["PatientId"];
-			wsv.setPatientId(patientId, out s, out f);
+			wsv.setPatientId(patientId, out success, out specified);
 			string type = (string)Session["Type"];
-			wsv.setType(type, out s, out f);
+			wsv.setType(type, out success, out specified);
 			string attribute = (string)Session["Attribute"];
-			wsv.setAttribute(attribute, out s, out f);
+			wsv.setAttribute(attribute, out success, out specified);
 			DateTime d = DateTime.ParseExact(date, "yyyy-MM-dd", null);
-			wsv.setDate(d, isCreate, out s, out f);
+			wsv.setDate(d, isCreate, out success, out specified);
 
 			Dictionary<string, string> dict = att.GetFiles(d);
 			bool[] flags = new bool[dict.Count];
@@ -113,13 +113,13 @@ namespace PelreNex.Service
 				if (string.IsNullOrEmpty(ext)) {
 					throw new SoapException("ファイルの拡張子がありません。", SoapException.ServerFaultCode);
 				}
-				wsv.setExtension(ext, out s, out f);
+				wsv.setExtension(ext, out success, out specified);
 				string descId = kvp.Value;
 				if (string.IsNullOrEmpty(descId)) {
-					wsv.setDescriptionId("", out s, out f);
+					wsv.setDescriptionId("", out success, out specified);
 				}
 				else {
-					wsv.setDescriptionId(descId, out s, out f);
+					wsv.setDescriptionId(descId, out success, out specified);
 				}
 
 				try {
@@ -128,9 +128,9 @@ namespace PelreNex.Service
 						raw = new byte[fs.Length];
 						fs.Read(raw, 0, raw.Length);
 					}
-					wsv.store(i, lastMessage, raw, out s, out f);
-					if (f) {
-						flags[i] = s;
+					wsv.store(i, lastMessage, raw, out success, out specified);
+					if (specified) {
+						flags[i] = success;
 					}
 				}
 				catch (Exception) {
