@@ -91,14 +91,14 @@ namespace PelreNex.Tests
 			AttachmentService wsv = new AttachmentService();
 			wsv.Url = _root + "/stubs/AttachmentService.asmx";
 			wsv.CookieContainer = new CookieContainer();
-			bool s, f;
-			wsv.authenticate(new string[] { "F0001", "E0001" }, out s, out f);
-			wsv.setPatientId("P02", out s, out f);
-			wsv.setDate(new DateTime(2026, 1, 2), true, out s, out f);
-			wsv.setExtension("bin", out s, out f);
+			bool success, specified;
+			wsv.authenticate(new string[] { "F0001", "E0001" }, out success, out specified);
+			wsv.setPatientId("P02", out success, out specified);
+			wsv.setDate(new DateTime(2026, 1, 2), true, out success, out specified);
+			wsv.setExtension("bin", out success, out specified);
 			byte[] data = { 0, 1, 2, 254, 255 };
-			wsv.store(3, true, data, out s, out f);
-			Assert.True(s && f);
+			wsv.store(3, true, data, out success, out specified);
+			Assert.True(success && specified);
 			string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/files/P02_20260102_3.bin");
 			Assert.Equal(data, File.ReadAllBytes(file));
 		}
